@@ -15,7 +15,7 @@ namespace AutoResetEventTest
         {
             for (int a = 0; a < 5; a++)
             {
-                new Thread(new ThreadStart(WriteMethod)).Start();
+                new Thread(WriteMethod).Start();
             }
             Console.ReadKey();
         }
